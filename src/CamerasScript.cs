@@ -40,7 +40,7 @@ public class CamerasScript : MonoBehaviour
 		// メッセージがあるときは帰る。
 		GlobalObjects globalObject = SceneFlow.GetGlobalObjects();
 		// While a message box is showing, the camera layout is left as it is.
-		if (globalObject != null && globalObject.CurrentMesage != GlobalObjects.Message.None) {
+		if (globalObject != null && globalObject.CurrentMesage != GlobalObjects.MessageType.None) {
 			return;
 		}
 		

@@ -136,7 +136,7 @@ public class GameCameraScript : MonoBehaviour {
 		GlobalObjects globalObjects = SceneFlow.GetGlobalObjects ();
 
 		// 汎用メッセージ表示中
-		if (globalObjects != null && globalObjects.CurrentMesage != GlobalObjects.Message.None) {
+		if (globalObjects != null && globalObjects.CurrentMesage != GlobalObjects.MessageType.None) {
 			return;
 		}
 
@@ -422,6 +422,8 @@ public class GameCameraScript : MonoBehaviour {
 	/// </summary>
 	/// <param name="flag">リプレイ中かどうか.</param>
 	public void SetReplayMemory(bool flag) {
+		memoryFlag = flag;
+		replayFlag = !flag;
 		if (flag) {
 			// Starting a recording drops earlier samples. Stopping saves the pose that
 			// ReplayResume restores.

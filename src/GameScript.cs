@@ -59,7 +59,7 @@ public class GameScript : MonoBehaviour
 		// While a global message is pending, the whole match pauses, including timers, since
 		// deltaTime is only added further down.
 		GlobalObjects globalObjects = SceneFlow.GetGlobalObjects ();
-		if (globalObjects != null && globalObjects.CurrentMesage != GlobalObjects.Message.Nothing) {
+		if (globalObjects != null && globalObjects.CurrentMesage != GlobalObjects.MessageType.None) {
 			return;
 		}
 
@@ -295,7 +295,7 @@ public class GameScript : MonoBehaviour
 				Score.NamedPins fallFlag = currentPlayerInfo.score.GetNamedFallFlag ();
 
 				if (currentPlayerInfo.score.IsFirstThrowed () && pinsScript.IsSplit ()) {
-					if (fallFlag == Score.NamedPins.Normal) {
+					if (fallFlag == Score.NamedPins.None) {
 						HelloMessage ("SPLIT");
 					} else {
 						HelloMessage (fallFlag.ToString ());
@@ -315,7 +315,7 @@ public class GameScript : MonoBehaviour
 					HelloMessage ("SPLIT MAID");
 				}
 				// Named-pattern counters count only when all 10 pins are down.
-				if (fallFlag != Score.NamedPins.Normal && pinsScript.GetFallCount () == 10) {
+				if (fallFlag != Score.NamedPins.None && pinsScript.GetFallCount () == 10) {
 					if (currentPlayerInfo.score.useReward) {
 						switch (fallFlag) {
 						case Score.NamedPins.BabySplit:

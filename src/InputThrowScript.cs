@@ -96,7 +96,7 @@ public class InputThrowScript : MonoBehaviour {
 		globalObjects = SceneFlow.GetGlobalObjects ();
 		if (globalObjects != null) {
 			// Any pending scene message pauses input and gauge animation.
-			if (globalObjects.CurrentMesage != SceneFlow.Message.None) {
+			if (globalObjects.CurrentMesage != GlobalObjects.MessageType.None) {
 				return;
 			}
 		}

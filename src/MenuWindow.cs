@@ -31,7 +31,7 @@ public class MenuWindow : MonoBehaviour
     void Update()
     {
         // Input and checkbox syncing stop while a menu transition is pending.
-        if(GlobalScript.Instance.matchInfo.gotoMenu != MatchInfo.GotoMenu.Non)
+        if(GlobalScript.Instance.matchInfo.gotoMenu != MatchInfo.GotoMenu.Nothing)
         {
             return;
         }
@@ -150,7 +150,7 @@ public class MenuWindow : MonoBehaviour
         }
         // Once gotoMenu has been set, every button is ignored, so the quit sequence and its
         // interstitial ad can't run twice.
-        if(GlobalScript.Instance.matchInfo.gotoMenu != MatchInfo.GotoMenu.Non)
+        if(GlobalScript.Instance.matchInfo.gotoMenu != MatchInfo.GotoMenu.Nothing)
         {
             return;
         }

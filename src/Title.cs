@@ -72,14 +72,14 @@ public class Title : MonoBehaviour {
 			
 			if (globalObjects != null)
 			{
-				if (globalObjects.CurrentMesage == GlobalObjects.MessageType.NoAction && !startFlag && GlobalScript.IsAndroidBackKey())
+				if (globalObjects.CurrentMesage == GlobalObjects.MessageType.None && !startFlag && GlobalScript.IsAndroidBackKey())
 				{
 					globalObjects.ShowMessageBox(GlobalObjects.MessageType.ConfirmOKCancelMessage,"ゲームを終了しますか？", true, gameObject);
 				}
 				
 				// While any message box is open, the UI is hidden and the rest of Update is
 				// skipped, so taps cannot start the game.
-				if (globalObjects.CurrentMesage == GlobalObjects.MessageType.NoAction)
+				if (globalObjects.CurrentMesage == GlobalObjects.MessageType.None)
 				{
 					if (!uiRoot.gameObject.activeInHierarchy)	uiRoot.gameObject.SetActive(true);
 				}
