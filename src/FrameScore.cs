@@ -64,8 +64,8 @@ public class FrameScore {
 	}
 
 	/// <summary>
-	/// A spare needs two consecutive throws that sum to 10 and a previous throw that was not a
-	/// strike. Example: 10, 3, 7 gives a spare at index 2.
+	/// A spare needs two consecutive throws that sum to 10, the previous throw being neither a
+	/// strike nor a spare. Example: 10, 3, 7 gives a spare at index 2; 3, 7, 3 gives none there.
 	/// </summary>
 	public bool IsFinalSpare (int index) {
 		if (index < 0 || index >= fall.Length) {
@@ -78,7 +78,7 @@ public class FrameScore {
 		if (index <= 0) {
 			return false;
 		}
-		if (IsFinalStrike (index - 1) == true) {
+		if (IsFinalStrike (index - 1) == true || IsFinalSpare (index - 1) == true) {
 			return false;
 		}
 		if (fall [index] + fall [index - 1] == 10) {
