@@ -63,10 +63,14 @@ public class HomeMenu : MonoBehaviour
 		currentObject = nextObject;
 	}
 
+	/// <summary>
+	/// With nothing to go back to, a tab's own screen goes back to the first tab.
+	/// </summary>
 	public void GoBack()
 	{
 		if(backObjects.Count == 0)
 		{
+			SelectTab(TopMenuType.P1Select);
 			return;
 		}
 

@@ -180,24 +180,21 @@ public class PinsScript : MonoBehaviour
 	// Down this throw (not yet taken away) and pink.
 	public int GetFallPinkPinsCount()
 	{
-		int count = 0;
-		for ( int i = 0; i < 10; i++ )
-		{
-			if ( pins[i].gameObject.activeSelf && pins[i].IsFall() && pins[i].pinkFlag )
-			{
-				count++;
-			}
-		}
-		return count;
+		return CountFallThisThrow( false );
 	}
 
 	// Down this throw (not yet taken away) and gold.
 	public int GetFallGoldPinsCount()
 	{
+		return CountFallThisThrow( true );
+	}
+
+	int CountFallThisThrow( bool gold )
+	{
 		int count = 0;
 		for ( int i = 0; i < 10; i++ )
 		{
-			if ( pins[i].gameObject.activeSelf && pins[i].IsFall() && pins[i].goldFlag )
+			if ( pins[i].gameObject.activeSelf && pins[i].IsFall() && ( gold ? pins[i].goldFlag : pins[i].pinkFlag ) )
 			{
 				count++;
 			}
