@@ -5,7 +5,7 @@ namespace SFGI
 {
 	public class SasaFilmTRS : MonoBehaviour
 	{
-		public Vector2 postScale = Vector2.one;
-		public Vector2 translate = Vector2.zero;
+		public Vector2 postScale;
+		public Vector2 translate;
 	}
 }

@@ -153,8 +153,6 @@ public class MatchTests : EngineTest
 		Assert.False (saved.personalInfo.AddClearMission (3));
 		Assert.Equal (1, saved.personalInfo.ticket);
 
-		// The result scene drops what the match handed over.
-		Object.Destroy (GameObject.Find ("/Transfer Objects"));
 		mission = new MissionInfo { id = 4, clearCheckID = 1, frameNumber = 1, fallPins = 0 };
 		Throw (StartMatch (mission, false), Strike & ~1);
 		RunToScene ("GameResult");

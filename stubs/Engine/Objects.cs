@@ -121,11 +121,6 @@ namespace UnityEngine
 			}
 			return (Object[])result;
 		}
-		public static T FindObjectOfType<T> () where T : Object
-		{
-			Object[] all = FindObjectsOfType (typeof (T));
-			return all.Length > 0 ? (T)all [0] : null;
-		}
 	}
 
 	public sealed class GameObject : Object
@@ -295,20 +290,8 @@ namespace UnityEngine
 			}
 			return list.ToArray ();
 		}
-		public T GetComponentInParent<T> ()
-		{
-			for (Transform t = ownTransform; t != null; t = t.parent) {
-				T found = t.gameObject.GetComponent<T> ();
-				if (found != null) {
-					return found;
-				}
-			}
-			return default (T);
-		}
-
 		public void SendMessage (string methodName) { SendMessage (methodName, null, SendMessageOptions.RequireReceiver); }
 		public void SendMessage (string methodName, object value) { SendMessage (methodName, value, SendMessageOptions.RequireReceiver); }
-		public void SendMessage (string methodName, SendMessageOptions options) { SendMessage (methodName, null, options); }
 		// Calls the method on every component of an active object; private methods too.
 		public void SendMessage (string methodName, object value, SendMessageOptions options)
 		{
@@ -358,11 +341,9 @@ namespace UnityEngine
 		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
 
 		public T GetComponent<T> () { return gameObject.GetComponent<T> (); }
-		public Component GetComponent (Type type) { return gameObject.GetComponent (type); }
 		public T[] GetComponents<T> () { return gameObject.GetComponents<T> (); }
 		public T GetComponentInChildren<T> (bool includeInactive = false) { return gameObject.GetComponentInChildren<T> (includeInactive); }
 		public T[] GetComponentsInChildren<T> (bool includeInactive = false) { return gameObject.GetComponentsInChildren<T> (includeInactive); }
-		public T GetComponentInParent<T> () { return gameObject.GetComponentInParent<T> (); }
 		public void SendMessage (string methodName) { gameObject.SendMessage (methodName); }
 		public void SendMessage (string methodName, object value) { gameObject.SendMessage (methodName, value); }
 		public void SendMessage (string methodName, object value, SendMessageOptions options) { gameObject.SendMessage (methodName, value, options); }
@@ -394,7 +375,6 @@ namespace UnityEngine
 	{
 		internal bool awoken;
 		internal bool started;
-		public static void print (object message) { Debug.Log (message); }
 	}
 
 	public class Transform : Component, IEnumerable
@@ -444,15 +424,6 @@ namespace UnityEngine
 		public int childCount { get { return children.Count; } }
 		public Transform GetChild (int index) { return children [index]; }
 		public IEnumerator GetEnumerator () { return ChildList ().GetEnumerator (); }
-		public bool IsChildOf (Transform p)
-		{
-			for (Transform t = this; t != null; t = t.parentTransform) {
-				if (t == p) {
-					return true;
-				}
-			}
-			return false;
-		}
 		// Finds a descendant by name or "A/B" path, inactive ones included.
 		public Transform Find (string path)
 		{
@@ -481,11 +452,7 @@ namespace UnityEngine
 			get { return parentTransform == null ? localRotation : parentTransform.rotation * localRotation; }
 			set { localRotation = parentTransform == null ? value : Quaternion.Inverse (parentTransform.rotation) * value; }
 		}
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler (value); } }
-		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler (value); } }
 		public Vector3 up { get { return rotation * Vector3.up; } }
-		public Vector3 forward { get { return rotation * Vector3.forward; } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
 
 		public Matrix4x4 localToWorldMatrix {
 			get {
@@ -618,7 +585,7 @@ namespace UnityEngine
 			}
 			roots.Clear ();
 			Time.Reset ();
-			Input.EndFrame ();
+			Input.Reset ();
 			GUI.EndFrame ();
 			quitRequested = false;
 			SceneManagement.SceneManager.Clear ();

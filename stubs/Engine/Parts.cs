@@ -10,7 +10,6 @@ namespace UnityEngine
 	public static class Time
 	{
 		public static float deltaTime { get; private set; }
-		public static float unscaledDeltaTime { get; private set; }
 		public static float time { get; private set; }
 		public static float fixedTime { get; private set; }
 		public static float fixedDeltaTime = EngineHost.FrameStep;
@@ -20,7 +19,6 @@ namespace UnityEngine
 
 		internal static void Advance (float step)
 		{
-			unscaledDeltaTime = step;
 			deltaTime = Math.Min (step * timeScale, maximumDeltaTime);
 			time += deltaTime;
 			if (timeScale > 0f) {
@@ -30,7 +28,7 @@ namespace UnityEngine
 		}
 		internal static void Reset ()
 		{
-			deltaTime = unscaledDeltaTime = time = fixedTime = 0f;
+			deltaTime = time = fixedTime = 0f;
 			frameCount = 0;
 			timeScale = 1f;
 			maximumDeltaTime = 1f / 3f;
@@ -42,7 +40,6 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
 		public TouchPhase phase { get; set; }
 	}
@@ -67,6 +64,12 @@ namespace UnityEngine
 		public static void PressKey (KeyCode key) { keys.Add (key); }
 		public static void SetAxis (string axisName, float value) { axes [axisName] = value; }
 		public static void SetTouches (params Touch[] list) { touchList = list; }
+
+		internal static void Reset ()
+		{
+			axes.Clear ();
+			EndFrame ();
+		}
 
 		internal static void EndFrame ()
 		{
@@ -146,7 +149,6 @@ namespace UnityEngine
 	public class Collider : Component
 	{
 		public bool enabled = true;
-		public bool isTrigger;
 	}
 	public class BoxCollider : Collider
 	{
@@ -239,7 +241,6 @@ namespace UnityEngine
 				current = clipName;
 			}
 		}
-		public void CrossFade (string clipName) { current = clipName; }
 		public void CrossFade (string clipName, float fadeLength) { current = clipName; }
 		public void Stop () { current = null; }
 	}
@@ -256,7 +257,6 @@ namespace UnityEngine
 	// Keeps the play state; there is no sound output.
 	public class AudioSource : Behaviour
 	{
-		public AudioClip clip;
 		public bool mute;
 		public float volume = 1f;
 		public bool loop;
@@ -286,7 +286,6 @@ namespace UnityEngine
 	public class Renderer : Component
 	{
 		Material own;
-		public bool enabled = true;
 		public Material material { get { return own ?? (own = new Material ()); } set { own = value; } }
 	}
 	public class MeshRenderer : Renderer { }
@@ -340,12 +339,9 @@ namespace UnityEngine
 		static string Escape (string s) { return s.Replace ("\\", "\\\\").Replace ("\t", "\\t").Replace ("\n", "\\n"); }
 		static string Unescape (string s) { return s.Replace ("\\n", "\n").Replace ("\\t", "\t").Replace ("\\\\", "\\"); }
 
-		public static bool HasKey (string key) { return Values.ContainsKey (key); }
 		public static void DeleteAll () { Values.Clear (); }
 		public static void SetInt (string key, int value) { Values [key] = value.ToString (); }
 		public static int GetInt (string key, int defaultValue = 0) { string v; return Values.TryGetValue (key, out v) ? int.Parse (v) : defaultValue; }
-		public static void SetFloat (string key, float value) { Values [key] = value.ToString ("R", System.Globalization.CultureInfo.InvariantCulture); }
-		public static float GetFloat (string key, float defaultValue = 0f) { string v; return Values.TryGetValue (key, out v) ? float.Parse (v, System.Globalization.CultureInfo.InvariantCulture) : defaultValue; }
 		public static void SetString (string key, string value) { Values [key] = value; }
 		public static string GetString (string key, string defaultValue = "") { string v; return Values.TryGetValue (key, out v) ? v : defaultValue; }
 		public static void Save ()
