@@ -102,24 +102,20 @@ public class GameMatchUI : MonoBehaviour
 	}
 
 	/// <summary>
-	/// X on a fresh rack of ten, / when the second ball clears the rack, - for none, else the
-	/// pins. The rack is followed here so the tenth frame's bonus balls read right (5, 5, 5 is
-	/// "5/5").
+	/// X for a strike, / for a spare, - for none, else the pins; the tenth frame's bonus balls
+	/// follow FrameScore's final-frame rules.
 	/// </summary>
 	private static string GetFrameMarks (FrameScore frame)
 	{
 		string marks = "";
-		bool freshRack = true;
 		int throwCount = Mathf.Min (frame.GetThrowCount (), frame.fall.Length);
 		for (int k = 0; k < throwCount; k++) {
-			if (freshRack && frame.fall [k] == 10) {
+			if (frame.IsFinalStrike (k)) {
 				marks += "X";
-			} else if (!freshRack && frame.fall [k - 1] + frame.fall [k] == 10) {
+			} else if (frame.IsFinalSpare (k)) {
 				marks += "/";
-				freshRack = true;
 			} else {
 				marks += (frame.fall [k] == 0) ? "-" : frame.fall [k].ToString ();
-				freshRack = !freshRack;
 			}
 		}
 		return marks;
