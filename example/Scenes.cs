@@ -63,15 +63,20 @@ public static class Scenes
 		GameObject button = Make (name, parent);
 		button.AddComponent<ButtonSuport> ();
 		button.AddComponent<BoxCollider> ();
+		button.AddComponent<UIButtonSound> ();
 		return button;
 	}
 
 	/// <summary>
-	/// A click as the engine delivers it: OnClick on the button found by path.
+	/// A click as the engine delivers it: OnClick on the button found by path, if its collider is
+	/// enabled (a touch hits nothing else).
 	/// </summary>
 	public static void Click (string path)
 	{
-		GameObject.Find (path).SendMessage ("OnClick");
+		GameObject button = GameObject.Find (path);
+		if (button.GetComponent<Collider> ().enabled) {
+			button.SendMessage ("OnClick");
+		}
 	}
 
 	public static UILabel Label (string name, Transform parent)
@@ -343,10 +348,10 @@ public static class Scenes
 		GameObject root = Make ("GameMatchUI", null, "Scene Root");
 		GameMatchUI gameMatchUI = root.AddComponent<GameMatchUI> ();
 		gameMatchUI.menuWindow = menuWindow;
-		// Hide/Show switch the children of this UIRoot.
+		// Hide/Show switch the children of this UIRoot; GameScript disables the menu button itself.
 		GameObject ui = Make ("Match UI Root", root.transform);
 		ui.AddComponent<UIRoot> ();
-		Button ("Menu Button", ui.transform);
+		Button ("Menu Button", root.transform);
 		gameMatchUI.messageLabel = Label ("Message Label", ui.transform);
 		gameMatchUI.scoreLabels = new UILabel[] { Label ("1P Score Label", ui.transform), Label ("2P Score Label", ui.transform) };
 
@@ -361,6 +366,7 @@ public static class Scenes
 		GameObject panel = Make ("Score Panel", Make ("Position", Make (name, parent).transform).transform);
 		panel.AddComponent<TweenColor> ().direction = Direction.Forward;
 		UIButtonTween arrow = Make ("Sprite (Red_Arraw)", Make ("Window", panel.transform).transform).AddComponent<UIButtonTween> ();
+		arrow.gameObject.AddComponent<BoxCollider> ();
 		arrow.tweenTarget = panel;
 		GameObject scrollList = Make ("ScrollList", panel.transform);
 		scrollList.AddComponent<UIPanel> ();

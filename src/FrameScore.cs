@@ -166,8 +166,8 @@ public class FrameScore {
 					resetPins = true;
 				} else if (fall [0] == 10 && fall [1] != 10) {
 					// After a first-throw strike the second throw is on a new rack, and its split
-					// flag is stored in split[0].
-					split [0] = splitFlag;
+					// flag is stored in split[1], where the third throw's check reads it.
+					split [1] = splitFlag;
 				} else if (fall [0] != 10 && fall [0] + fall [1] == 10) {
 					resetPins = true;
 				} else {

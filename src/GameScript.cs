@@ -314,10 +314,12 @@ public class GameScript : MonoBehaviour
 					}
 					HelloMessage ("SPLIT MAID");
 				}
-				// Named-pattern counters count only when all 10 pins are down.
-				if (fallFlag != Score.NamedPins.None && pinsScript.GetFallCount () == 10) {
+				// Named-pattern counters count only when all 10 pins are down, for the leave of the
+				// ball before this one in the frame (the leave this ball cleared).
+				Score.NamedPins madeFlag = currentPlayerInfo.score.GetNamedFallFlag (currentPlayerInfo.score.currentFrame, currentPlayerInfo.score.framesScore [currentPlayerInfo.score.currentFrame].GetThrowCount () - 2);
+				if (madeFlag != Score.NamedPins.None && pinsScript.GetFallCount () == 10) {
 					if (currentPlayerInfo.score.useReward) {
-						switch (fallFlag) {
+						switch (madeFlag) {
 						case Score.NamedPins.BabySplit:
 							GlobalScript.Instance.starReward.counter.count [18]++;
 							break;
@@ -832,7 +834,8 @@ public class GameScript : MonoBehaviour
 				if (!score.IsNowDutchMan (score.currentFrame)) {
 					return true;
 				}
-				if (score.currentFrame == missionInfo.frameNumber - 1) {
+				// IsNowDutchMan passes an unfinished frame, so the last frame clears only once thrown.
+				if (score.currentFrame == missionInfo.frameNumber - 1 && score.framesScore [score.currentFrame].throwed) {
 					GlobalScript.Instance.matchInfo.missionInfo.cleared = true;
 					cleared = true;
 				}

@@ -44,6 +44,17 @@ public class HomeMenu : MonoBehaviour
 
 		SetScreensActive(false);
 		SelectTab((TopMenuType)GlobalScript.Instance.SelectionHomeIndex);
+
+		// The home screen plays the menu music, muted with music off.
+		GlobalObjects globalObjects = SceneFlow.GetGlobalObjects();
+		if(globalObjects && globalObjects.menuAudio)
+		{
+			globalObjects.menuAudio.mute = !GlobalScript.Instance.IsMusic;
+			if(!globalObjects.menuAudio.isPlaying)
+			{
+				globalObjects.menuAudio.Play();
+			}
+		}
 	}
 
 	public void GoNext(MenuType menuType)
@@ -59,8 +70,7 @@ public class HomeMenu : MonoBehaviour
 			currentObject.SetActive(false);
 			backObjects.Add(currentObject);
 		}
-		nextObject.SetActive(true);
-		currentObject = nextObject;
+		Show(nextObject);
 	}
 
 	/// <summary>
@@ -81,8 +91,7 @@ public class HomeMenu : MonoBehaviour
 		{
 			currentObject.SetActive(false);
 		}
-		backObject.SetActive(true);
-		currentObject = backObject;
+		Show(backObject);
 	}
 
 	private GameObject GetMenuObject(MenuType menuType)
@@ -150,11 +159,20 @@ public class HomeMenu : MonoBehaviour
 
 		SetScreensActive(false);
 		backObjects.Clear();
-		currentObject = tabObject;
+		Show(tabObject);
+	}
+
+	/// <summary>
+	/// SetSEVolume reaches only shown buttons, so the sound setting is applied after the screen shows.
+	/// </summary>
+	private void Show(GameObject screenObject)
+	{
+		currentObject = screenObject;
 		if(currentObject != null)
 		{
 			currentObject.SetActive(true);
 		}
+		ButtonSuport.SetSEVolume(GlobalScript.Instance.IsSound ? 1 : 0);
 	}
 
 	private void SetScreensActive(bool flag)

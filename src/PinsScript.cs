@@ -6,7 +6,9 @@ public class PinsScript : MonoBehaviour
 	// 隣り合うピン (ID 0-9 = 1番-10番).
 	static readonly int[,] neighbours = {
 		{ 0, 1 }, { 0, 2 }, { 1, 3 }, { 1, 4 }, { 2, 4 }, { 2, 5 },
-		{ 3, 6 }, { 3, 7 }, { 4, 7 }, { 4, 8 }, { 5, 8 }, { 5, 9 }
+		{ 3, 6 }, { 3, 7 }, { 4, 7 }, { 4, 8 }, { 5, 8 }, { 5, 9 },
+		// A pin straight behind another (2-8, 3-9) is a sleeper, not a split.
+		{ 1, 7 }, { 2, 8 }
 	};
 
 	// Speeds at or below this (squared) count as stopped.

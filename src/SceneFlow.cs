@@ -81,9 +81,13 @@ public class SceneFlow
 		GameObject messageBox = AddChild(root, "Message Box");
 		globalObjects.messageBox = messageBox;
 		globalObjects.messageLabel = AddChild(messageBox, "Message Label").AddComponent<UILabel>();
-		AddChild(messageBox, "OK Button").AddComponent<ButtonSuport>();
+		// A touch reaches a button through its collider.
+		GameObject okButton = AddChild(messageBox, "OK Button");
+		okButton.AddComponent<ButtonSuport>();
+		okButton.AddComponent<BoxCollider>();
 		globalObjects.cancelButton = AddChild(messageBox, "Cancel Button");
 		globalObjects.cancelButton.AddComponent<ButtonSuport>();
+		globalObjects.cancelButton.AddComponent<BoxCollider>();
 		messageBox.SetActive(false);
 
 		Object.DontDestroyOnLoad(root);

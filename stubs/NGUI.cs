@@ -131,4 +131,10 @@ public class UICheckbox : MonoBehaviour
 			}
 		}
 	}
+
+	// A click toggles the box.
+	void OnClick ()
+	{
+		isChecked = !isChecked;
+	}
 }

@@ -11,7 +11,7 @@ using Xunit;
 public class MatchTests : EngineTest
 {
 	const int Strike = 1023;
-	const string MenuButton = "GameMatchUI/Match UI Root/Menu Button";
+	const string MenuButton = "GameMatchUI/Menu Button";
 	const string OKButton = "Global Objects/Message Box/OK Button";
 
 	/// <summary>
@@ -111,9 +111,20 @@ public class MatchTests : EngineTest
 		Assert.Equal ("SPLIT", ui.messageLabel.text);
 		Throw (game, 0);
 		Assert.Equal (8, player.score.totalPoint);
-		// 2-7 left.
+		// 2-7 left, then made: its counter moves once.
+		int[] count = GlobalScript.Instance.starReward.counter.count;
 		Throw (game, Strike & ~(1 << 1 | 1 << 6));
 		Assert.Equal ("BabySplit", ui.messageLabel.text);
+		Throw (game, Strike);
+		Assert.Equal (1, count [18]);
+		for (int i = 0; i < 14; i++) {
+			Throw (game, 0);
+		}
+		// Tenth frame: grandma's teeth (7-8-10) made, then a strike on the bonus ball: counted once.
+		Throw (game, Strike & ~(1 << 6 | 1 << 7 | 1 << 9));
+		Throw (game, Strike);
+		Throw (game, Strike);
+		Assert.Equal (1, count [26]);
 	}
 
 	[Fact]
@@ -158,6 +169,17 @@ public class MatchTests : EngineTest
 		RunToScene ("GameResult");
 		Assert.False (mission.cleared);
 		Assert.True (GlobalScript.Instance.personalInfo.AddClearMission (4));
+
+		// Dutchman in four frames, X 6/ X 8/: not cleared before the last frame's spare, then cleared.
+		mission = new MissionInfo { id = 5, clearCheckID = 7, frameNumber = 4, fallPins = 0, oneShotOnly = false };
+		GameScript game = StartMatch (mission, false);
+		foreach (int knock in new[] { Strike, 63, Strike, Strike, 255 }) {
+			Throw (game, knock);
+		}
+		Assert.False (mission.cleared);
+		Throw (game, Strike);
+		RunToScene ("GameResult");
+		Assert.True (mission.cleared);
 	}
 
 	[Fact]
@@ -196,8 +218,13 @@ public class MatchTests : EngineTest
 		Click ("Menu Window/Confirm/No Button");
 		Assert.True (menu.selectObject.activeSelf && !menu.confirmObject.activeSelf);
 		Click ("Menu Window/Select/Setting Button");
-		menu.replayCheckbox.isChecked = false;
-		Assert.False (new GlobalScript ().IsReplay);
+		Click ("Menu Window/Setting/Sound Checkbox");
+		Click ("Menu Window/Setting/Music Checkbox");
+		Click ("Menu Window/Setting/Replay Checkbox");
+		GlobalScript saved = new GlobalScript ();
+		Assert.False (saved.IsSound || saved.IsMusic || saved.IsReplay);
+		Assert.Equal (0f, GameObject.Find ("Menu Window/Setting/Replay Checkbox").GetComponent<UIButtonSound> ().volume);
+		Assert.True (GameObject.Find ("GameMatch").GetComponent<AudioSource> ().mute);
 		Click ("Menu Window/Setting/Setting Back Button");
 		Click ("Menu Window/Select/Exit Button");
 		Click ("Menu Window/Confirm/Yes Button");

@@ -63,12 +63,19 @@ public class MenuTests : EngineTest
 		Assert.Equal (1f, GameObject.Find ("Title/UI/Touch Label").GetComponent<UILabel> ().color.a);
 	}
 
+	static float Volume (string path)
+	{
+		return GameObject.Find (path).GetComponent<UIButtonSound> ().volume;
+	}
+
 	[Fact]
-	public void HomeTabHighlightsAloneIsSavedAndRestored ()
+	public void HomeTabHighlightsAloneIsSavedAndRestoredWithSoundAndMusicSettings ()
 	{
 		Load ("HomeMenu");
-		UIButtonSound sound = Scenes.Make ("Sound", null).AddComponent<UIButtonSound> ();
+		AudioSource music = SceneFlow.GetGlobalObjects ().menuAudio;
+		Assert.True (music.isPlaying && !music.mute);
 		GlobalScript.Instance.IsSound = false;
+		GlobalScript.Instance.IsMusic = false;
 		Click ("HomeMenu/Bottom Menu/VS Button");
 
 		HomeMenu home = Home ();
@@ -78,7 +85,10 @@ public class MenuTests : EngineTest
 		Assert.Equal (new[] { false, true, false, false, false, false }, lights.Select (l => l.activeSelf));
 		Assert.True (home.vsSelectObject.activeSelf);
 		Assert.False (home.p1SelectObject.activeSelf);
-		Assert.Equal (0f, sound.volume);
+		Assert.Equal (0f, Volume ("HomeMenu/VSSelect/vsAI Button"));
+		Click ("HomeMenu/VSSelect/Watch Button");
+		Click ("HomeMenu/P1Select/Decide Button");
+		Assert.Equal (0f, Volume ("HomeMenu/StageSelect/Decide Button"));
 
 		// A fresh GlobalScript reads the saved tab, and the reloaded home scene opens on it.
 		GlobalScript.Instance = null;
@@ -88,6 +98,8 @@ public class MenuTests : EngineTest
 		Assert.True (home.bottomMenu.vsActiveButton.activeSelf);
 		Assert.False (home.bottomMenu.p1ActiveButton.activeSelf);
 		Assert.True (home.vsSelectObject.activeSelf);
+		Assert.Equal (0f, Volume ("HomeMenu/VSSelect/vsAI Button"));
+		Assert.True (music.isPlaying && music.mute);
 	}
 
 	[Fact]

@@ -36,6 +36,8 @@ public class RulesTests : EngineTest
 		Assert.False (IsSplit (pins, 7));
 		Assert.False (IsSplit (pins, 1, 7, 10));
 		Assert.False (IsSplit (pins, 3, 5, 9));
+		// A sleeper: 8 straight behind 2.
+		Assert.False (IsSplit (pins, 2, 8));
 	}
 
 	/// <summary>
@@ -124,5 +126,10 @@ public class RulesTests : EngineTest
 		bool reset = false;
 		made.AddPoint (10, 0, 0, All, false, ref reset);
 		Assert.Equal (200, made.totalSplitPins);
+		// Tenth frame: a strike, then 7-10 left and made: the third ball sees the split it made.
+		Score tenth = Play (Repeat (0, 18, 10));
+		tenth.AddPoint (8, 0, 0, Leaving (7, 10), true, ref reset);
+		tenth.AddPoint (10, 0, 0, All, false, ref reset);
+		Assert.True (tenth.IsSplited ());
 	}
 }
