@@ -334,7 +334,7 @@ public class BallScript : MonoBehaviour
 		}
 
 		// Hitting a block keeps only the normal trail running.
-		if (collision.collider.transform.parent.name == "Blocks")
+		if (collision.collider.transform.parent != null && collision.collider.transform.parent.name == "Blocks")
 		{
 			EffectStop( ballRollEffectKiraKira );
 			EffectStop( ballRollEffectTwinTail );
@@ -492,7 +492,7 @@ public class BallScript : MonoBehaviour
 			GetComponent<Rigidbody>().angularVelocity = roll *2.0f ;
 
 			// 横方向の速度が　1.0 　xに関しては修正する
-			if( 1.0f >= GetComponent<Rigidbody>().velocity.x )
+			if( 1.0f >= Mathf.Abs( GetComponent<Rigidbody>().velocity.x ) )
 			{
 				// Scaling by fixedDeltaTime / (1/60) keeps the push per second the same as at a 60
 				// Hz step. The growth is 3% per 60 Hz step: at a 0.02 s step, 1.03^1.2 ≈ 1.036 per

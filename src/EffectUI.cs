@@ -92,7 +92,7 @@ public class EffectUI : MonoBehaviour {
 		finishFlag = true;
 		closeFlag = false;
 		stayTime = 0f;
-		nowloadingLabel.enabled = false;
+		if ( nowloadingLabel ) nowloadingLabel.enabled = false;
 		alphaValue = 0f;
 		fadeSprite.color = new Color( 1f, 1f, 1f, alphaValue );
 		fadeSprite.gameObject.SetActive( false );

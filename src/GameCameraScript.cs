@@ -164,7 +164,7 @@ public class GameCameraScript : MonoBehaviour {
 					GetComponent<Animation> ().Play (animationName, PlayMode.StopAll);
 				} else {
 					// 導入演出が終了したら待機演出
-					if (stageIntroductionFadeFlag && SceneFlow.GetGlobalObjects().IsFadeFinish()) {
+					if (stageIntroductionFadeFlag && (SceneFlow.GetGlobalObjects() == null || SceneFlow.GetGlobalObjects().IsFadeFinish())) {
 						GetComponent<Animation> ().Play ("ThrowWaitStartCamera", PlayMode.StopAll);
 						
 						if (SceneFlow.GetGlobalObjects () != null) {

@@ -502,7 +502,7 @@ public class InputThrowScript : MonoBehaviour {
 			return;
 		}
 		tweenPowerFactor = powerValue;
-		tweenSpinFactor = accuracyValue * 2f + 0.5f;
+		tweenSpinFactor = 0.5f - accuracyValue * 2f;
 	}
 
 	/// <summary>

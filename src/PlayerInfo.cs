@@ -645,12 +645,9 @@ public class Score
 			}
 			else
 			{
-				// In the last frame the throw in progress is included only once the frame is
-				// finished, hence the extra increment.
+				// count is still the index of the latest throw here (AddPoint moves it on after
+				// this), so the loop runs to it inclusive.
 				int throwCount      = framesScore[i].count;
-
-				if( framesScore[i].throwed )
-					throwCount++;
 
 				for( int k = 0; k <= throwCount; k++ )
 				{

@@ -66,6 +66,22 @@ public class MatchTests : EngineTest
 	public void ComputerMatchPlaysTenFramesAndHandsTheScoresToTheResult ()
 	{
 		GameScript game = StartMatch (null, true, true);
+		// 1P's first ball curls left: its spin line sits where the spin gauge gives that spin, and the
+		// sideways push stops growing past 1 as it does to the right.
+		Transform panel = GameObject.Find ("Gauge UI Root (3D)/Camera/Anchor/Panel").transform;
+		panel.Find ("Spin To").localRotation = Quaternion.Euler (0f, 0f, 90f);
+		PlayerInfo first = Current (game);
+		RunUntil (() => first.state == PlayerInfo.State.Throw);
+		float spin = first.inputThrow.accuracyValue;
+		Assert.True (spin < 0f);
+		Assert.Equal (Quaternion.Lerp (panel.Find ("Spin From").localRotation, panel.Find ("Spin To").localRotation, 0.5f - spin * 2f), panel.Find ("SpinLine").localRotation);
+		BallScript firstBall = first.ballObject.GetComponent<BallScript> ();
+		Collider spinArea = GameObject.Find ("Lane").transform.Find ("Spin_collision").GetComponent<Collider> ();
+		for (int i = 0; i < 240; i++) {
+			firstBall.SendMessage ("OnTriggerStay", spinArea);
+			EngineHost.Frame ();
+		}
+		Assert.True (firstBall.GetComponent<Rigidbody> ().velocity.x > -1.1f);
 		// 1P strikes every ball; 2P leaves the 10 pin and misses it.
 		for (int frame = 0; frame < 10; frame++) {
 			for (int ball = 0; ball < (frame == 9 ? 3 : 1); ball++) {

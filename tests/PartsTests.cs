@@ -21,6 +21,11 @@ public class PartsTests : EngineTest
 		Assert.False (global.IsFadeFinish ());
 		Assert.Equal (1f, effect.nowloadingLabel.color.a);
 		RunUntil (global.IsFadeFinish, 10);
+
+		// A fade with no loading label clears too.
+		effect.nowloadingLabel = null;
+		effect.ClearFade ();
+		Assert.False (effect.fadeSprite.gameObject.activeSelf);
 	}
 
 	static SasaFilmTRS FilmCamera (string name, out Camera camera)

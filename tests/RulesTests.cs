@@ -79,6 +79,8 @@ public class RulesTests : EngineTest
 		Score perfect = Play (Repeat (10, 12));
 		Assert.Equal (300, perfect.totalPoint);
 		Assert.True (perfect.endScore);
+		// The pink-pin streak (2 a strike) still holds after the last ball.
+		Assert.Equal (24, perfect.currentPinkPins);
 		Assert.Equal (150, Play (Repeat (5, 21)).totalPoint);
 
 		Score strikeSpare = Play (Repeat (0, 18, 10, 3, 7));
