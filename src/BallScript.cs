@@ -147,7 +147,7 @@ public class BallScript : MonoBehaviour
 				{
 					// The twin-tail trail turns with the ball's z spin, so it follows the ball's
 					// sideways curl.
-					currentEffectObject.transform.localRotation	*= Quaternion.Euler( 0.0f, 0.0f, -GetComponent<Rigidbody>().angularVelocity.z * Time.deltaTime * 67.0f );
+					currentEffectObject.transform.localRotation	*= Quaternion.Euler( 0.0f, 0.0f, -GetComponent<Rigidbody>().angularVelocity.z * Time.deltaTime * ConstantValues.Ball.TwinEffectRate );
 				}
 
 				// ThrowBall also plays the normal trail alongside any special one, so it has to
@@ -232,7 +232,7 @@ public class BallScript : MonoBehaviour
 			goalCollision = true;
 
 			// This puts back Unity's default 1/3 s step cap, which the replay area lowered.
-			Time.maximumDeltaTime = 1.0f / 3.0f;
+			Time.maximumDeltaTime = ConstantValues.Time.NormalMaximumDeltaTime;
 		}
 		else if( other.name == "PinsArea_collision" )
 		{
@@ -244,7 +244,7 @@ public class BallScript : MonoBehaviour
 			// scatter. It is applied only on first entry.
 			if ( !replayAreaFlag )
 			{
-				Time.maximumDeltaTime = 1.0f / 30.0f;
+				Time.maximumDeltaTime = ConstantValues.Time.ActionMaximumDeltaTime;
 			}
 			replayAreaFlag = true;
 
@@ -420,7 +420,7 @@ public class BallScript : MonoBehaviour
 		{
 			goaledTime += Time.deltaTime;
 			// Returns true 3 s after the goal trigger. failedGoal stays false in that case.
-			if ( goaledTime > 3.0f )
+			if ( goaledTime > ConstantValues.Ball.GoaledWait )
 			{
 				return true;
 			}
@@ -428,7 +428,7 @@ public class BallScript : MonoBehaviour
 		else
 		{
 			// This is a hard timeout measured from the throw, whatever the ball is doing.
-			if ( waitTime >= 20.0f )	// 超長い時間経過したら
+			if ( waitTime >= ConstantValues.Ball.ThrowMaxWait )	// 超長い時間経過したら
 			{
 				failedGoal = true;
 				return true;
@@ -436,7 +436,7 @@ public class BallScript : MonoBehaviour
 			if( GetComponent<Rigidbody>() )
 			{
 				// ほとんど止まっている
-				if ( GetComponent<Rigidbody>().velocity.sqrMagnitude <= 1.0f )
+				if ( GetComponent<Rigidbody>().velocity.sqrMagnitude <= ConstantValues.Ball.NearStopVelocitySqrt )
 				{
 					if ( !nearStopFlag )
 					{
@@ -444,7 +444,7 @@ public class BallScript : MonoBehaviour
 					}
 					nearStopFlag = true;
 					noGoaledTime+= Time.deltaTime;
-					if ( noGoaledTime > 3.9f )
+					if ( noGoaledTime > ConstantValues.Ball.NoGoaledWait )
 					{
 						failedGoal = true;
 						return true;
@@ -489,7 +489,7 @@ public class BallScript : MonoBehaviour
 		// a goal or a gutter ends this.
 		if ( !goalCollision && !gutterFlag && spinCollision && !nearStopFlag )
 		{
-			GetComponent<Rigidbody>().angularVelocity = roll *2.0f ;
+			GetComponent<Rigidbody>().angularVelocity = roll * ConstantValues.Ball.DrySpinMulVelocity;
 
 			// 横方向の速度が　1.0 　xに関しては修正する
 			if( 1.0f >= Mathf.Abs( GetComponent<Rigidbody>().velocity.x ) )
@@ -497,10 +497,10 @@ public class BallScript : MonoBehaviour
 				// Scaling by fixedDeltaTime / (1/60) keeps the push per second the same as at a 60
 				// Hz step. The growth is 3% per 60 Hz step: at a 0.02 s step, 1.03^1.2 ≈ 1.036 per
 				// step.
-				GetComponent<Rigidbody>().AddForce( flickerVector * flickerSpeed * Time.fixedDeltaTime / (1.0f / 60.0f),ForceMode.Acceleration );
+				GetComponent<Rigidbody>().AddForce( flickerVector * flickerSpeed * Time.fixedDeltaTime / ConstantValues.BaseFrameRate,ForceMode.Acceleration );
 				
 				// 毎フレーム加速
-				flickerSpeed *= Mathf.Pow( 1.03f, Time.fixedDeltaTime / (1.0f / 60.0f) );
+				flickerSpeed *= Mathf.Pow( ConstantValues.Ball.DrySpinMulSpeed, Time.fixedDeltaTime / ConstantValues.BaseFrameRate );
 			}
 		}
 		else if ( !goalCollision && !spinCollision && !nearStopFlag )
@@ -511,7 +511,7 @@ public class BallScript : MonoBehaviour
 		{
 			// Decays 1% per 1/60 s. Time.deltaTime here reads the fixed step, since this runs from
 			// FixedUpdate.
-			GetComponent<Rigidbody>().angularVelocity*= Mathf.Pow( 0.99f, Time.deltaTime / (1.0f / 60.0f) );
+			GetComponent<Rigidbody>().angularVelocity*= Mathf.Pow( ConstantValues.Ball.SpinStopRate, Time.deltaTime / ConstantValues.BaseFrameRate );
 		}
 		// OnTriggerStay sets this again on every physics step the ball spends inside the spin
 		// area, so it only means "inside during the latest step".
@@ -569,7 +569,7 @@ public class BallScript : MonoBehaviour
 		transform.localRotation = Quaternion.identity;
 
 		// This is Unity's default step cap, undoing the 1/30 s replay setting.
-		Time.maximumDeltaTime = 1.0f / 3.0f;
+		Time.maximumDeltaTime = ConstantValues.Time.NormalMaximumDeltaTime;
 
 		if( GetComponent<AudioSource>().isPlaying)
 			GetComponent<AudioSource>().Stop();
@@ -706,7 +706,7 @@ public class BallScript : MonoBehaviour
 		float abs = Mathf.Abs( accuracyValue );
 
 
-		speed = ( powerValue * 30 *1.0f );
+		speed = ( powerValue * ConstantValues.Ball.SpeedPower * ConstantValues.Ball.SpeedRate );
 		// directionValue is a yaw in degrees applied to -Z. It is converted to local space because
 		// AddRelativeForce works in local axes.
 		moveVector = Quaternion.Euler( 0, directionValue, 0) * new Vector3( 0.0f ,0.0f , -1.0f );
@@ -714,7 +714,7 @@ public class BallScript : MonoBehaviour
 		moveVector.Normalize();
 
 
-		flickerSpeed	= abs * 0.27f *1.0f;
+		flickerSpeed	= abs * ConstantValues.Ball.SpinPower * ConstantValues.Ball.SpeedRate;
 		flickerVector.x	= 1.0f * accuracyValue;
 		flickerVector.y	= 00.0f;
 		flickerVector.z	= 0.0f;
@@ -729,9 +729,9 @@ public class BallScript : MonoBehaviour
 
 
 		// ▲の左右の閾値から 回転（ + 逆方向  - 順方向）.
-		roll.x = -powerValue * 10;
+		roll.x = -powerValue * ConstantValues.Ball.RollPower;
 		roll.y = 0;
-		roll.z = -accuracyValue * 10;
+		roll.z = -accuracyValue * ConstantValues.Ball.RollPower;
 
 		currentRollType = rollType;
 

@@ -193,7 +193,7 @@ public class GameCameraScript : MonoBehaviour {
 			microphoneCounter += Time.deltaTime;
 
 			// フーの判定
-			if (microphoneCounter > 0.5f) {
+			if (microphoneCounter > ConstantValues.Camera.MicrophoneTime) {
 				microphoneCounter = 0.0f;
 				if (SceneFlow.GetGlobalObjects () != null) {
 					puffFlag = SceneFlow.GetGlobalObjects().GetPuffMicrophone ();
@@ -258,15 +258,15 @@ public class GameCameraScript : MonoBehaviour {
 			break;
 		case PlayerInfo.State.Input2Throw:
 			if(!GetComponent<Animation> ().IsPlaying ("GaugeCamera")) {
-				GetComponent<Animation>().CrossFade("GaugeCamera", 0.7f);
+				GetComponent<Animation>().CrossFade("GaugeCamera", ConstantValues.Camera.GaugeFadeTime);
 			}
 			
 			// The parent eases 13% per frame toward 0.2 left of the player.
-			transform.parent.localPosition = Vector3.Lerp(transform.parent.localPosition, new Vector3(playerPositionX - 0.2f, 0.0f, transform.parent.localPosition.z),0.13f);
+			transform.parent.localPosition = Vector3.Lerp(transform.parent.localPosition, new Vector3(playerPositionX - ConstantValues.Player.playerBallPosX, 0.0f, transform.parent.localPosition.z),0.13f);
 			break;
 		case PlayerInfo.State.PlayerThrowAnimation:
 			if(!GetComponent<Animation> ().IsPlaying ("ThrowingCamera")) {
-				GetComponent<Animation>().CrossFade("ThrowingCamera", 1.0f);
+				GetComponent<Animation>().CrossFade("ThrowingCamera", ConstantValues.Camera.ThrowingFadeTime);
 			}
 
 			averageVelocity = Vector3.zero;
@@ -276,7 +276,7 @@ public class GameCameraScript : MonoBehaviour {
 			// 30° (tan 15° ≈ 0.268) at distance 10 gives about 2.68. It is taken again every frame
 			// of the throw animation, so Throw starts from the last one.
 			preThrowFovPosition = Mathf.Tan (GetComponent<Camera>().fieldOfView * 0.5f * Mathf.Deg2Rad) * (ballObject.transform.localPosition.z - transform.localPosition.z);
-			transform.parent.localPosition = Vector3.Lerp(transform.parent.localPosition, new Vector3(playerPositionX - 0.2f, 0.0f, transform.parent.localPosition.z),0.13f);
+			transform.parent.localPosition = Vector3.Lerp(transform.parent.localPosition, new Vector3(playerPositionX - ConstantValues.Player.playerBallPosX, 0.0f, transform.parent.localPosition.z),0.13f);
 			preFov = GetComponent<Camera> ().fieldOfView;
 			maxFov = preFov;
 			break;
@@ -289,11 +289,11 @@ public class GameCameraScript : MonoBehaviour {
 			// The ball flies toward negative z, so -velocity.z is its forward speed. Faster balls
 			// pick a wider target, and Max means the target never shrinks during a throw.
 			if (-ballObject.GetComponent<Rigidbody> ().velocity.z < 5.5f) {
-				maxFov = Mathf.Max (maxFov, 29.0f);
+				maxFov = Mathf.Max (maxFov, ConstantValues.Camera.BaseFOV);
 			} else if(-ballObject.GetComponent<Rigidbody> ().velocity.z < 9.3f) {
 				maxFov = Mathf.Max (maxFov, 54.5f);
 			} else {
-				maxFov = Mathf.Max (maxFov, 80.0f);
+				maxFov = Mathf.Max (maxFov, ConstantValues.Camera.MaxFOV);
 			}
 
 			// The field of view closes 1.2 × deltaTime of the gap to maxFov each frame. Example:

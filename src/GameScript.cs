@@ -256,22 +256,22 @@ public class GameScript : MonoBehaviour
 				float power = currentPlayerInfo.inputThrow.powerValue;
 				// Character power scales the input from ×1 to ×2. With power 500 and input 0.8,
 				// the result is 0.8 × 1.5 = 1.2. Lerp clamps, so stats above 1000 stay at ×2.
-				power *= Mathf.Lerp (1.0f, 2.0f, playerScript.charactorInfo.power / 1000.0f);
+				power *= Mathf.Lerp (1.0f, 2.0f, playerScript.charactorInfo.power / (float)ConstantValues.StatusMaxValue);
 				float accuracy = currentPlayerInfo.inputThrow.accuracyValue;
 				// Spin divides accuracy by 5 down to 0.5. Spin 0 gives ×0.2, spin 500 gives
 				// ×1/2.75 ≈ 0.36, and spin 1000 gives ×2.
-				accuracy *= 1.0f / Mathf.Lerp (5.0f, 0.5f, playerScript.charactorInfo.spin / 1000.0f);
+				accuracy *= 1.0f / Mathf.Lerp (5.0f, 0.5f, playerScript.charactorInfo.spin / (float)ConstantValues.StatusMaxValue);
 				float direction = currentPlayerInfo.inputThrow.throwDirection * 2.0f * 3.0f;
 
 				BallScript.RollEffectType effect = BallScript.RollEffectType.Normal;
 				// Wind and KiraKira test the raw input values, while TwinTail tests the scaled
 				// ones. Order matters: a near-perfect accuracy never reaches TwinTail. For
 				// example, scaled accuracy 0.1 with power 1 gives 0.1 ≥ 0.08, which is TwinTail.
-				if (currentPlayerInfo.inputThrow.powerValue >= 0.98f && Mathf.Abs (currentPlayerInfo.inputThrow.accuracyValue) <= 0.02f) {
+				if (currentPlayerInfo.inputThrow.powerValue >= ConstantValues.Input.PowerMaxTolerance && Mathf.Abs (currentPlayerInfo.inputThrow.accuracyValue) <= ConstantValues.Input.SpinMaxTolerance) {
 					effect = BallScript.RollEffectType.Wind;
-				} else if (Mathf.Abs (currentPlayerInfo.inputThrow.accuracyValue) <= 0.02f) {
+				} else if (Mathf.Abs (currentPlayerInfo.inputThrow.accuracyValue) <= ConstantValues.Input.SpinMaxTolerance) {
 					effect = BallScript.RollEffectType.KiraKira;
-				} else if (Mathf.Abs (accuracy / (power * power)) >= 0.08f) {
+				} else if (Mathf.Abs (accuracy / (power * power)) >= ConstantValues.Input.TwinEffectValue) {
 					effect = BallScript.RollEffectType.TwinTail;
 				}
 
@@ -370,14 +370,14 @@ public class GameScript : MonoBehaviour
 				// on.
 				if (ballScript.failedGoal == false && GlobalScript.Instance.IsReplay) {
 					currentPlayerInfo.state = PlayerInfo.State.Replay;
-					throwedTime = 0.5f;
+					throwedTime = ConstantValues.Match.ThrowedWaitTime;
 					replayScript.ReplayStart ();
 				} else {
 					currentPlayerInfo.state = PlayerInfo.State.ThrowEnd;
 					if (currentPlayerInfo.score.IsThrowed ()) {
 						throwedTime = 0.0f;
 					} else {
-						throwedTime = 0.5f;
+						throwedTime = ConstantValues.Match.ThrowedWaitTime;
 					}
 					replayScript.MemoryStop ();
 				}
@@ -388,14 +388,14 @@ public class GameScript : MonoBehaviour
 			replayScript.Update ();
 			replayTime += Time.deltaTime;
 			// The replay ends on a tap or after 5 s.
-			if (screenTouch || replayTime >= 5.0f) {
+			if (screenTouch || replayTime >= ConstantValues.Match.ReplayAutoSkipTime) {
 				currentPlayerInfo.state = PlayerInfo.State.ThrowEnd;
 			}
 			break;
 		case PlayerInfo.State.ThrowEnd:
 			// 倒れた？
 			throwedTime += Time.deltaTime;
-			if (throwedTime >= 0.5f) {
+			if (throwedTime >= ConstantValues.Match.ThrowedWaitTime) {
 				replayScript.ReplayResume ();
 				// Reactions play only outside missions. If ReactionStart returns false, the
 				// reaction is skipped.
@@ -421,7 +421,7 @@ public class GameScript : MonoBehaviour
 			break;
 		case PlayerInfo.State.ThrowReaction:
 			reactionTime += Time.deltaTime;
-			if (screenTouch || reactionTime >= 5.0f) {
+			if (screenTouch || reactionTime >= ConstantValues.Match.ReactionAutoSkipTime) {
 				currentPlayerInfo.state = PlayerInfo.State.ThrowReactionEnd;
 				playerScript.ReactionEnd ();
 			}
@@ -458,7 +458,7 @@ public class GameScript : MonoBehaviour
 			if (currentPlayerInfo.score.endScore) {
 				bool gekidan = true;
 				// gekidan counts only for a 10-frame game whose score reports IsNowDutchMan2.
-				if (currentPlayerInfo.score.frameNumber != 10) {
+				if (currentPlayerInfo.score.frameNumber != ConstantValues.MaxFrameNumber) {
 					gekidan = false;
 				} else {
 					gekidan = currentPlayerInfo.score.IsNowDutchMan2 ();
@@ -544,7 +544,7 @@ public class GameScript : MonoBehaviour
 			// A normal match has 10 frames with the last frame enabled. A mission sets its own
 			// frame count.
 			if (GlobalScript.Instance.matchInfo.missionInfo == null) {
-				playerInfo.score.SetLastFrameNumber (10, true);
+				playerInfo.score.SetLastFrameNumber (ConstantValues.MaxFrameNumber, true);
 			} else {
 				playerInfo.score.SetLastFrameNumber (GlobalScript.Instance.matchInfo.missionInfo.frameNumber, GlobalScript.Instance.matchInfo.missionInfo.lastFrameEnable);
 			}

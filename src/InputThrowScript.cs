@@ -130,7 +130,7 @@ public class InputThrowScript : MonoBehaviour {
 				pushFlag = true;
 				// A touch counts as a tap only if it ends within about 0.5 s without sliding. A
 				// slide zeroes touchTime, and it also drops every frame.
-				touchTime = 0.5f;
+				touchTime = ConstantValues.Input.FastTapTime;
 				holdTime = 0f;
 				startTouchFlag = true;
 			} else if (!startTouchFlag) {
@@ -147,7 +147,7 @@ public class InputThrowScript : MonoBehaviour {
 				// The slide is measured as a fraction of screen width. 0.005 is half a percent, so
 				// about 5 px on a 1080-px screen.
 				d.x /= Screen.width;
-				if (Mathf.Abs (d.x) >= 0.005f) {
+				if (Mathf.Abs (d.x) >= ConstantValues.Input.SwipeMove) {
 					slideValue += d.x;
 					touchTime = 0f;
 				}
@@ -265,7 +265,7 @@ public class InputThrowScript : MonoBehaviour {
 					if (GlobalScript.Instance.IsSound) {
 						// With sound on, a reading of 0.98 or more plays power02SFX and is stored
 						// as exactly 1.
-						if (powerValue >= 0.98f) {
+						if (powerValue >= ConstantValues.Input.PowerMaxTolerance) {
 							GetComponent<AudioSource> ().PlayOneShot (power02SFX);
 							powerValue = 1f;
 						} else {
@@ -288,7 +288,7 @@ public class InputThrowScript : MonoBehaviour {
 				if (useSound && GetComponent<AudioSource>() != null) {
 					if (GlobalScript.Instance.IsSound) {
 						// With sound on, spin within ±0.02 plays power02SFX and is stored as 0.
-						if (Mathf.Abs (accuracyValue) <= 0.02f) {
+						if (Mathf.Abs (accuracyValue) <= ConstantValues.Input.SpinMaxTolerance) {
 							GetComponent<AudioSource> ().PlayOneShot (power02SFX);
 							accuracyValue = 0f;
 						} else {
@@ -320,8 +320,8 @@ public class InputThrowScript : MonoBehaviour {
 	/// </summary>
 	public void Setting (string srcTextureName, bool autoControl) {
 		textureName = srcTextureName;
-		powerGaugeSpeed = 2f;
-		spinGaugeSpeed = 2f;
+		powerGaugeSpeed = ConstantValues.Input.InputPowerGaugeSpeed;
+		spinGaugeSpeed = ConstantValues.Input.InputSpinGaugeSpeed;
 
 		Reset ();
 

@@ -28,9 +28,9 @@ public class MatchInfo
 
 	public MatchInfo ()
 	{
-		playerAI = new bool[2];
-		playersCharactorIndex = new int[2];
-		playerAnger = new bool[2];
+		playerAI = new bool[ConstantValues.MaxPlayerNumber];
+		playersCharactorIndex = new int[ConstantValues.MaxPlayerNumber];
+		playerAnger = new bool[ConstantValues.MaxPlayerNumber];
 	}
 
 	public void Reset (bool withMission)

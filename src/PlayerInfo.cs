@@ -108,8 +108,8 @@ public class PlayerInfo
 			inputThrow.power02SFX				= playerScript.power02SFX;
 
 			// ゲージ速度調整
-			inputThrow.powerGaugeSpeed			*= Mathf.Lerp( 1.0f, 0.5f, ( playerScript.charactorInfo.technique / 1000.0f ) );
-			inputThrow.spinGaugeSpeed			*= Mathf.Lerp( 1.0f, 0.5f, ( playerScript.charactorInfo.technique / 1000.0f ) );
+			inputThrow.powerGaugeSpeed			*= Mathf.Lerp( 1.0f, 0.5f, ( playerScript.charactorInfo.technique / (float)ConstantValues.StatusMaxValue ) );
+			inputThrow.spinGaugeSpeed			*= Mathf.Lerp( 1.0f, 0.5f, ( playerScript.charactorInfo.technique / (float)ConstantValues.StatusMaxValue ) );
 		}
 	}
 
@@ -165,7 +165,7 @@ public class PlayerInfo
 		{
 			// love from 0 to 1000 pulls power toward 1 and accuracy toward 0; enemies use a fixed
 			// middle value.
-			float love				= playerScript.charactorInfo.love / 1000.0f;
+			float love				= playerScript.charactorInfo.love / (float)ConstantValues.StatusMaxValue;
 
 			if( enemyFlag )
 			{
@@ -211,9 +211,9 @@ public class PlayerInfo
 		}
 
 		// 調整
-		if( inputThrow.powerValue >= 0.98f )
+		if( inputThrow.powerValue >= ConstantValues.Input.PowerMaxTolerance )
 			inputThrow.powerValue			= 1.0f;
-		if( Mathf.Abs( inputThrow.accuracyValue ) <= 0.02f )
+		if( Mathf.Abs( inputThrow.accuracyValue ) <= ConstantValues.Input.SpinMaxTolerance )
 			inputThrow.accuracyValue		= 0.0f;
 		inputThrow.state                    = InputThrowScript.State.AutoStart;
 	}
@@ -231,8 +231,8 @@ public class Score
 	public int currentPinkPins				= 0;
 	public bool endScore					= false;
 
-	public int frameNumber                  = 10;
-	public int lastFrameNumber				= 10;
+	public int frameNumber                  = ConstantValues.MaxFrameNumber;
+	public int lastFrameNumber				= ConstantValues.MaxFrameNumber;
 	public FrameScore[] framesScore			= null;
 
     public bool useReward                   = false;
@@ -279,7 +279,7 @@ public class Score
 		over250Flag				= false;
 		over300Flag				= false;
 
-	    frameNumber				= 10;
+	    frameNumber				= ConstantValues.MaxFrameNumber;
 	    lastFrameNumber			= frameNumber;
 
 		if( frameNumber > 0 )
@@ -634,8 +634,8 @@ public class Score
 				{
 					currentPinkPins		= 0;
 				}
-				totalSparePins			+= ( framesScore[i].IsSpare() ? 20 : 0 );
-				totalStrikePins			+= ( framesScore[i].IsStrike() ? 50 : 0 );
+				totalSparePins			+= ( framesScore[i].IsSpare() ? ConstantValues.Score.SparePoint : 0 );
+				totalStrikePins			+= ( framesScore[i].IsStrike() ? ConstantValues.Score.StrikePoint : 0 );
                 if( framesScore[i].IsSpare() )
                 {
                     // Split bonus is counted only when the split left by the first ball is
@@ -663,8 +663,8 @@ public class Score
 				    {
 					    currentPinkPins		= 0;
 				    }
-				    totalSparePins			+= ( framesScore[i].IsFinalSpare(k) ? 20 : 0 );
-				    totalStrikePins			+= ( framesScore[i].IsFinalStrike(k) ? 50 : 0 );
+				    totalSparePins			+= ( framesScore[i].IsFinalSpare(k) ? ConstantValues.Score.SparePoint : 0 );
+				    totalStrikePins			+= ( framesScore[i].IsFinalStrike(k) ? ConstantValues.Score.StrikePoint : 0 );
                     if( framesScore[i].IsFinalSpare(k) )
                     {
                         // For a final-frame spare on throw k, the split is read from the leave of

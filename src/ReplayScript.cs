@@ -76,7 +76,7 @@ public class ReplayScript {
 		
 		// Replay time advances at half the real frame time, so one second of recorded motion takes
 		// two seconds to play back.
-		replayTime += Time.deltaTime * 0.5f;
+		replayTime += Time.deltaTime * ConstantValues.Replay.ReplaySpeed;
 		
 	}
 }

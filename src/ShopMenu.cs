@@ -470,7 +470,7 @@ public class ShopMenu : MonoBehaviour
 						else
 					if((goodsInfo.storeType != GoodsInfo.StoreType.Coin) &&
 						(goodsInfo.storeType != GoodsInfo.StoreType.Restore) &&
-						(GlobalScript.Instance.personalInfo.coin >= 10000))
+						(GlobalScript.Instance.personalInfo.coin >= ConstantValues.BuyLimitCoinValue))
 					{
 						// コインは十分に所持しています。
 						GlobalObjects globalObjects = SceneFlow.GetGlobalObjects();

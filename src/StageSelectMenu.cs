@@ -23,7 +23,7 @@ public class StageSelectMenu : MonoBehaviour
 			effectUI = globalObjects.GetEffectUI();
 		}
 		
-		localStageMax = 4;
+		localStageMax = ConstantValues.StageNumber;
 	}
 	
 	// Update is called once per frame
