@@ -608,9 +608,9 @@ public class GameScript : MonoBehaviour
 		}
 
 		// The leading slash finds only a root-level object.
-		GameObject transferObjects = GameObject.Find ("/Transfer Objects");
+		GameObject transferObjects = GameObject.Find (ConstantValues.TransferObjectTreeName);
 		if (transferObjects == null) {
-			transferObjects = new GameObject ("Transfer Objects");
+			transferObjects = new GameObject (ConstantValues.TransferObjectName);
 		}
 
 		GameObject playersObject = GameObject.Find ("Players");

@@ -159,7 +159,7 @@ public class MenuWindow : MonoBehaviour
         GlobalObjects globalObjects = SceneFlow.GetGlobalObjects();
 
         // get transfer objects.
-        GameObject transferObject = GameObject.Find("/Transfer Objects");
+        GameObject transferObject = GameObject.Find(ConstantValues.TransferObjectTreeName);
 
         switch(buttonName)
         {
@@ -182,16 +182,16 @@ public class MenuWindow : MonoBehaviour
                     var missionInfo = GlobalScript.Instance.matchInfo.missionInfo;
                     if(missionInfo == null)
                     {
-                        confirmMessageLabel.text = "ゲームを終わっても良いですか？";
+                        confirmMessageLabel.text = ConstantValues.MessageBox.ExitMatch;
                     }
                     else
                     {
-                        confirmMessageLabel.text = "ミッションを終わっても良いですか？\n（チケットはもどりません）";
+                        confirmMessageLabel.text = ConstantValues.MessageBox.ExitMission;
                     }
                 }
                 if(adMessageLabel)
                 {
-                    this.adMessageLabel.text = string.Format("広告を見て終わる\n特典チケット {0}枚", adRewardTicket);
+                    this.adMessageLabel.text = string.Format(ConstantValues.MessageBox.ExitAdReward, adRewardTicket);
                 }
                 // With no reward to offer, the ad button is hidden.
                 if(this.adRewardTicket <= 0)
@@ -237,13 +237,13 @@ public class MenuWindow : MonoBehaviour
                 {
                     // If no rewarded video is ready, a message box is shown instead. Its OK press
                     // does nothing, because adFlag is still false.
-                    if(!Advertisement.IsReady("rewardedVideo"))
+                    if(!Advertisement.IsReady(ConstantValues.AdInfo.UnityAdRewardId))
                     {
-                        globalObjects.ShowMessageBox(GlobalObjects.MessageType.ConfirmOKMessage, "広告を表示することができません", false, this.gameObject);
+                        globalObjects.ShowMessageBox(GlobalObjects.MessageType.ConfirmOKMessage, ConstantValues.MessageBox.AdNotReady, false, this.gameObject);
                         return;
                     }
                     var options = new ShowOptions{ resultCallback = HandleShowResult };
-                    Advertisement.Show("rewardedVideo", options);
+                    Advertisement.Show(ConstantValues.AdInfo.UnityAdRewardId, options);
                 }                
 
                 break;
@@ -336,7 +336,7 @@ public class MenuWindow : MonoBehaviour
         switch (result) 
         {
             case ShowResult.Finished:
-                message = string.Format("特典としてチケットを{0}枚受け取りました\nゲームを終わります", this.adRewardTicket);
+                message = string.Format(ConstantValues.MessageBox.AdFinished1, this.adRewardTicket);
                 GlobalScript.Instance.personalInfo.ticket += this.adRewardTicket;
                 // Zeroed so the reward can't be granted a second time if the ad is shown again.
                 this.adRewardTicket = 0;
@@ -346,10 +346,10 @@ public class MenuWindow : MonoBehaviour
                 this.adFlag = true;
                 break;
             case ShowResult.Skipped:
-                message = "広告がスキップされました";
+                message = ConstantValues.MessageBox.AdSkipped;
                 break;
             case ShowResult.Failed:
-                message = "広告を正しく表示出来ませんでした";
+                message = ConstantValues.MessageBox.AdFailed;
                 break;
         }
         // Results that produce no message show no box.

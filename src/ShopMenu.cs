@@ -463,7 +463,7 @@ public class ShopMenu : MonoBehaviour
 						{
 							if(globalObjects.CurrentMesage == GlobalObjects.MessageType.None)
 							{
-								globalObjects.ShowMessageBox(GlobalObjects.MessageType.ConfirmOKMessage, "コインが足りません", false, null);
+								globalObjects.ShowMessageBox(GlobalObjects.MessageType.ConfirmOKMessage, ConstantValues.MessageBox.CoinNotEnough, false, null);
 							}
 						}
 					}
@@ -478,7 +478,7 @@ public class ShopMenu : MonoBehaviour
 						{
 							if(globalObjects.CurrentMesage == GlobalObjects.MessageType.None)
 							{
-								globalObjects.ShowMessageBox(GlobalObjects.MessageType.ConfirmOKMessage, "コインは十分に所持しています\nコインを減らしてからご購入ください", false, null);
+								globalObjects.ShowMessageBox(GlobalObjects.MessageType.ConfirmOKMessage, ConstantValues.MessageBox.CoinEnough, false, null);
 							}
 						}
 					}
@@ -491,7 +491,7 @@ public class ShopMenu : MonoBehaviour
 						{
 							if(globalObjects.CurrentMesage == GlobalObjects.MessageType.None)
 							{
-								globalObjects.ShowMessageBox(GlobalObjects.MessageType.ConfirmOKMessage, "このアイテムは十分に所持しています\nアイテムを使用してからご購入ください", false, null);
+								globalObjects.ShowMessageBox(GlobalObjects.MessageType.ConfirmOKMessage, ConstantValues.MessageBox.ItemEnough, false, null);
 							}
 						}
 					}
@@ -509,7 +509,7 @@ public class ShopMenu : MonoBehaviour
 								{
 									if(globalObjects.CurrentMesage == GlobalObjects.MessageType.None)
 									{
-										globalObjects.ShowMessageBox(GlobalObjects.MessageType.ConfirmOKMessage, "ストアを利用することができませんでした。\nアプリを再起動し、再度お試しください", false, null);
+										globalObjects.ShowMessageBox(GlobalObjects.MessageType.ConfirmOKMessage, ConstantValues.MessageBox.StoreInitFailed, false, null);
 									}
 								}
 							}
@@ -519,7 +519,7 @@ public class ShopMenu : MonoBehaviour
 								// まだ処理中
 								if(globalObjects.CurrentMesage == GlobalObjects.MessageType.None)
 								{
-									globalObjects.ShowMessageBox(GlobalObjects.MessageType.ConfirmOKMessage, "ストア処理中です。\n時間をおいて再度お試しください", false, null);
+									globalObjects.ShowMessageBox(GlobalObjects.MessageType.ConfirmOKMessage, ConstantValues.MessageBox.NowBuying, false, null);
 								}
 							}
 						}
