@@ -191,8 +191,7 @@ public class BallScript : MonoBehaviour
 		// リプレイの記録
 		if ( memoryFlag )
 		{
-			ReplayData data;
-			data	= new ReplayData();
+			ReplayData data	= new ReplayData();
 			data.position	= transform.localPosition;
 			data.rotation	= transform.localRotation;
 			data.time		= Time.fixedTime;
@@ -520,8 +519,7 @@ public class BallScript : MonoBehaviour
 
 	public void Setup(Transform mainTarget, Transform yubiTarget, Info info)
 	{
-		Object obj = Resources.Load ( info.textureName, typeof( Texture2D ) );
-		Texture2D texture = obj as Texture2D;
+		Texture2D texture = Resources.Load ( info.textureName, typeof( Texture2D ) ) as Texture2D;
 		if( texture != null )
 		{
 			gameObject.GetComponent<Renderer>().material.mainTexture = texture;
@@ -716,7 +714,7 @@ public class BallScript : MonoBehaviour
 
 		flickerSpeed	= abs * ConstantValues.Ball.SpinPower * ConstantValues.Ball.SpeedRate;
 		flickerVector.x	= 1.0f * accuracyValue;
-		flickerVector.y	= 00.0f;
+		flickerVector.y	= 0.0f;
 		flickerVector.z	= 0.0f;
 		// With zero accuracy, Normalize leaves a zero vector, so there is no sideways push.
 		flickerVector.Normalize();

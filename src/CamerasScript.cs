@@ -59,7 +59,7 @@ public class CamerasScript : MonoBehaviour
 		}
 		else {
 			// 普通はピンカメラも使用する。
-			float screenRatio = (float)Screen.width / (float)Screen.height;
+			float screenRatio = (float)Screen.width / Screen.height;
 			gameCamera.rect = new Rect(0, 0, 1, 1);
 			// The height is the width times width/height, so the wipe is square in pixels: on a
 			// 1920x1080 screen, 0.3 * 1.777 is about 0.533 of the height.

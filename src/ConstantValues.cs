@@ -48,7 +48,7 @@ public class ConstantValues
 	/// <summary>
 	/// Turns a frame count at 60 FPS into seconds' worth of frames, so 1 becomes 60.
 	/// </summary>
-	public static float FrameRate(int value)					{ return (float)value / BaseFrameRate;	}
+	public static float FrameRate(int value)					{ return value / BaseFrameRate;	}
 	
 	/// ピンの値。
 	public class Pin

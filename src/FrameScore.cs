@@ -40,10 +40,6 @@ public class FrameScore {
 		if (index < 0 || index >= fall.Length) {
 			return false;
 		}
-		int baseCount = count;
-		if (throwed) {
-			baseCount ++;
-		}
 		if (fall [index] != 10) {
 			return false;
 		}
@@ -70,10 +66,6 @@ public class FrameScore {
 	public bool IsFinalSpare (int index) {
 		if (index < 0 || index >= fall.Length) {
 			return false;
-		}
-		int baseCount = count;
-		if (throwed) {
-			baseCount ++;
 		}
 		if (index <= 0) {
 			return false;

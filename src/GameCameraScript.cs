@@ -359,8 +359,7 @@ public class GameCameraScript : MonoBehaviour {
 	private void FixedUpdate () {
 		// リプレイ用のカメラデータ記憶
 		if (memoryFlag) {
-			ReplayData replayData;
-			replayData = new ReplayData();
+			ReplayData replayData = new ReplayData();
 			replayData.position = transform.localPosition;
 			replayData.rotation = transform.localRotation;
 			// Samples are added in fixed-step order, so times only rise. Replay depends on that

@@ -92,8 +92,7 @@ public class InputThrowScript : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		GlobalObjects globalObjects;
-		globalObjects = SceneFlow.GetGlobalObjects ();
+		GlobalObjects globalObjects = SceneFlow.GetGlobalObjects ();
 		if (globalObjects != null) {
 			// Any pending scene message pauses input and gauge animation.
 			if (globalObjects.CurrentMesage != GlobalObjects.MessageType.None) {
@@ -142,8 +141,7 @@ public class InputThrowScript : MonoBehaviour {
 			} else if (touch.phase == TouchPhase.Stationary) {
 				holdTime += Time.deltaTime;
 			} else if (touch.phase == TouchPhase.Moved) {
-				Vector2 d;
-				d = touch.position - touchPosition;
+				Vector2 d = touch.position - touchPosition;
 				// The slide is measured as a fraction of screen width. 0.005 is half a percent, so
 				// about 5 px on a 1080-px screen.
 				d.x /= Screen.width;
@@ -183,11 +181,9 @@ public class InputThrowScript : MonoBehaviour {
 
 		// ボールの回転
 		if (ballObject != null) {
-			float power;
-			float spin;
-			power = GetGaugePowerValue ();
+			float power = GetGaugePowerValue ();
 			// The spin value lies in about ±0.25, so ×4 gives roughly ±1 for the preview.
-			spin = GetGaugeSpinValue () * 4f;
+			float spin = GetGaugeSpinValue () * 4f;
 
 			// After the throw the preview uses x = 0.2 and the stored spin, normalized to speed
 			// 10. Example: spin 0 gives (10, 0, 0).
@@ -389,8 +385,7 @@ public class InputThrowScript : MonoBehaviour {
 		}
 
 		if (gaugeSmallFlag == false) {
-			float size;
-			size = cameraObject.GetComponent<Camera> ().rect.width;
+			float size = cameraObject.GetComponent<Camera> ().rect.width;
 		
 			// The rect grows at (1 - 0.3·scale.y)·2 per second. With scale.y 1 that is 1.4/s, so
 			// 0.3 to full takes 0.5 s.
@@ -401,8 +396,7 @@ public class InputThrowScript : MonoBehaviour {
 		
 			cameraObject.GetComponent<Camera> ().rect = r;
 		} else {
-			float size;
-			size = cameraObject.GetComponent<Camera> ().rect.width;
+			float size = cameraObject.GetComponent<Camera> ().rect.width;
 		
 			size -= (1f - 0.3f * panelObject.transform.localScale.y) * Time.deltaTime * 2f;
 			// The shrunk gauge stays anchored bottom-right, never smaller than 0.3·scale.y.
@@ -419,8 +413,7 @@ public class InputThrowScript : MonoBehaviour {
 			return;
 		}
 		for (int i = 0; i < panelObject.transform.childCount; i ++) {
-			GameObject childObject;
-			childObject = panelObject.transform.GetChild (i).gameObject;
+			GameObject childObject = panelObject.transform.GetChild (i).gameObject;
 			if (childObject.activeSelf == false) {
 				continue;
 			}
@@ -441,8 +434,7 @@ public class InputThrowScript : MonoBehaviour {
 		tweenFlag = false;
 
 		for (int i = 0; i < panelObject.transform.childCount; i ++) {
-			GameObject childObject;
-			childObject = panelObject.transform.GetChild (i).gameObject;
+			GameObject childObject = panelObject.transform.GetChild (i).gameObject;
 			if (childObject.activeSelf != false) {
 				continue;
 			}
@@ -586,9 +578,8 @@ public class InputThrowScript : MonoBehaviour {
 			return;
 		}
 		ballObject.GetComponent<Rigidbody> ().angularVelocity = Vector3.zero;
-		Texture2D texture;
 		// If the texture isn't found, the ball keeps its current texture.
-		texture = (Texture2D)Resources.Load (textureName, typeof(Texture2D));
+		Texture2D texture = (Texture2D)Resources.Load (textureName, typeof(Texture2D));
 		if (texture != null) {
 			ballObject.GetComponent<Renderer> ().material.mainTexture = texture;
 		}

@@ -369,13 +369,12 @@ public class Score
 
         // throwCount indexes fallPin directly; a negative value such as k - 1 for a first throw
         // returns None instead of reading out of range.
-        int throwed = throwCount;
-        if( throwed < 0 )
+        if( throwCount < 0 )
             return info;
 
         // fallPin holds the standing-pin mask for that throw; inverting and masking with 1023
         // keeps ten bits, one per pin, so each constant below is a set of pins compared exactly.
-        int fallFlag = ( ~framesScore[index].fallPin[throwed] ) & 1023;
+        int fallFlag = ( ~framesScore[index].fallPin[throwCount] ) & 1023;
         if( fallFlag == 17 || fallFlag == 130 || fallFlag == 260 )
         {
             // スリーパー１〜３

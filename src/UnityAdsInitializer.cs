@@ -9,8 +9,7 @@ public class UnityAdsInitializer : MonoBehaviour
 
     void Start()
     {
-        string gameId = null;
-        gameId = androidGameId;
+        string gameId = androidGameId;
 
         // Initializes once, and only on platforms that support ads.
         if (Advertisement.isSupported && !Advertisement.isInitialized)
