@@ -32,12 +32,12 @@ public class GameCameraScript : MonoBehaviour {
 	private bool puffFlag;
 
 	/// <summary>
-	/// The r value.
+	/// How strongly the player is puffing, from 0 to 1.
 	/// </summary>
 	private float puffValue;
 
 	/// <summary>
-	/// The microphone counter.
+	/// Seconds since the microphone was last polled.
 	/// </summary>
 	private float microphoneCounter;
 
@@ -72,7 +72,7 @@ public class GameCameraScript : MonoBehaviour {
     private float preFov;
 
 	/// <summary>
-	/// The max fov.
+	/// The widest field of view reached in this throw.
 	/// </summary>
 	private float maxFov;	
 

@@ -33,7 +33,7 @@ public class GameScript : MonoBehaviour
 	public GameObject guideObject;
 	private GameObject gameCameraObject;
 	private GameObject camerasObject;
-	private ScoreBoardControler scoreBoardCloser;
+	private ScoreBoardControler scoreBoardControler;
 
 	// Use this for initialization
 	void Start ()
@@ -42,9 +42,9 @@ public class GameScript : MonoBehaviour
 		gameMatchUIObject = GameObject.Find ("GameMatchUI");
 		gameCameraObject = GameObject.Find ("Game Camera");
 		camerasObject = GameObject.Find ("Cameras");
-		GameObject scoreBoardCloserObject = GameObject.Find ("GameMatchUI");
-		if (scoreBoardCloserObject != null) {
-			scoreBoardCloser = scoreBoardCloserObject.GetComponent<ScoreBoardControler> ();
+		GameObject scoreBoardControlerObject = GameObject.Find ("GameMatchUI");
+		if (scoreBoardControlerObject != null) {
+			scoreBoardControler = scoreBoardControlerObject.GetComponent<ScoreBoardControler> ();
 		}
 
 		playersInfo = new ArrayList ();
@@ -197,8 +197,8 @@ public class GameScript : MonoBehaviour
 			} else {
 				guideObject.SetActive (true);
 				currentPlayerInfo.state = PlayerInfo.State.InputThrow;
-				if (scoreBoardCloser != null) {
-					scoreBoardCloser.ReverseScoreBoard ();
+				if (scoreBoardControler != null) {
+					scoreBoardControler.ReverseScoreBoard ();
 				}
 			}
 			break;
@@ -211,8 +211,8 @@ public class GameScript : MonoBehaviour
 			// step.
 			guideObject.transform.rotation = Quaternion.Euler (0.0f, currentPlayerInfo.inputThrow.throwDirection * 2.0f * 3.0f, 0.0f);
 			currentPlayerInfo.state = PlayerInfo.State.PlayerThrowAnimation;
-			if (scoreBoardCloser != null) {
-				scoreBoardCloser.ShowScoreBoard ();
+			if (scoreBoardControler != null) {
+				scoreBoardControler.ShowScoreBoard ();
 			}
 			break;
 		case PlayerInfo.State.InputThrow:
@@ -223,8 +223,8 @@ public class GameScript : MonoBehaviour
 				guideObject.SetActive (false);
 				SetChildActive (currentPlayerInfo.playerObject, false);
 				playerScript.ChangeAnimation (PlayerScript.AnimationState.Standby, true, false);
-				if (scoreBoardCloser != null) {
-					scoreBoardCloser.HideScoreBoard ();
+				if (scoreBoardControler != null) {
+					scoreBoardControler.HideScoreBoard ();
 				}
 			} else {
 				playerScript.PositionMove (-(currentPlayerInfo.inputThrow.movePosition));
@@ -234,8 +234,8 @@ public class GameScript : MonoBehaviour
 				} else {
 					playerScript.ChangeAnimation (PlayerScript.AnimationState.Step, true, false);
 				}
-				if (scoreBoardCloser != null) {
-					scoreBoardCloser.ShowScoreBoard ();
+				if (scoreBoardControler != null) {
+					scoreBoardControler.ShowScoreBoard ();
 				}
 			}
 			break;
@@ -443,8 +443,8 @@ public class GameScript : MonoBehaviour
 				} else {
 					guideObject.SetActive (true);
 					currentPlayerInfo.state = PlayerInfo.State.InputThrow;
-					if (scoreBoardCloser != null) {
-						scoreBoardCloser.ReverseScoreBoard ();
+					if (scoreBoardControler != null) {
+						scoreBoardControler.ReverseScoreBoard ();
 					}
 				}
 				if (guideObject != null) {
@@ -456,14 +456,14 @@ public class GameScript : MonoBehaviour
 		case PlayerInfo.State.Finish:
 			// プレイヤー終了
 			if (currentPlayerInfo.score.endScore) {
-				bool gekidan = true;
-				// gekidan counts only for a 10-frame game whose score reports IsNowDutchMan2.
+				bool dutchMan = true;
+				// A dutchman counts only for a 10-frame game whose score reports IsDutchManGame.
 				if (currentPlayerInfo.score.frameNumber != ConstantValues.MaxFrameNumber) {
-					gekidan = false;
+					dutchMan = false;
 				} else {
-					gekidan = currentPlayerInfo.score.IsNowDutchMan2 ();
+					dutchMan = currentPlayerInfo.score.IsDutchManGame ();
 				}
-				if (gekidan && currentPlayerInfo.score.useReward) {
+				if (dutchMan && currentPlayerInfo.score.useReward) {
 					GlobalScript.Instance.starReward.counter.count [29]++;
 				}
 			}

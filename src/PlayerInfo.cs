@@ -116,9 +116,9 @@ public class PlayerInfo
 	/// <summary>
 	/// Sets power, accuracy and direction for a computer throw, then starts the automatic input.
 	/// </summary>
-	public void AutoThrowSetting( PinsScript tempPinsScript, bool firstThrow )
+	public void AutoThrowSetting( PinsScript pinsScript, bool firstThrow )
 	{
-		Vector3 temp			= tempPinsScript.GetTargetPocketPosition( true );
+		Vector3 pocketPosition	= pinsScript.GetTargetPocketPosition( true );
 
 		// 怒りモードの初投は、ハイパワー
 		if( angerFlag && firstThrow )
@@ -131,7 +131,7 @@ public class PlayerInfo
 				inputThrow.throwDirection = 0.0f;
 
 				// 少しだけポケットにそらす
-				temp.x = -0.1f;
+				pocketPosition.x = -0.1f;
 			}
 			// １２ポンド未満ならハイパワー＆ポケット気味に
 			else if( ballInfo.massValue < 6.0f )
@@ -146,10 +146,10 @@ public class PlayerInfo
 				inputThrow.powerValue	= 1.0f;
 				inputThrow.accuracyValue= -0.0f;
 				inputThrow.throwDirection = -0.225f;
-				temp.x = -0.53f;
+				pocketPosition.x = -0.53f;
 			}
 
-			playerScript.PositionMove( temp.x );
+			playerScript.PositionMove( pocketPosition.x );
 		}
 		// 怒りモード
 		else if( angerFlag )
@@ -158,7 +158,7 @@ public class PlayerInfo
 			inputThrow.accuracyValue		= 0.0f;
 			inputThrow.throwDirection		= 0.0f;
 
-			playerScript.PositionMove( temp.x );
+			playerScript.PositionMove( pocketPosition.x );
 		}
 		// 通常時
 		else
@@ -207,7 +207,7 @@ public class PlayerInfo
 
 			inputThrow.throwDirection		= 0.0f;
 
-			playerScript.PositionMove( temp.x );
+			playerScript.PositionMove( pocketPosition.x );
 		}
 
 		// 調整
@@ -917,7 +917,7 @@ public class Score
     /// Checks the full game for the strike/spare alternation, including the three-ball last frame
     /// pattern of strike then spare or spare then strike.
     /// </summary>
-    public bool IsNowDutchMan2()
+    public bool IsDutchManGame()
     {
         bool standard           = false;
         if( framesScore[0].IsStrike() )
@@ -1006,12 +1006,12 @@ public class Score
 
 	void HelloMessage( string text )
 	{
-		var gameMatchUI		= GameObject.Find( "GameMatchUI" );
+		var gameMatchUIObject	= GameObject.Find( "GameMatchUI" );
 
-		GameMatchUI uiInfo			= null;
+		GameMatchUI gameMatchUI		= null;
+		if( gameMatchUIObject != null )
+			gameMatchUI				= gameMatchUIObject.GetComponent<GameMatchUI>();
 		if( gameMatchUI != null )
-			uiInfo					= gameMatchUI.GetComponent<GameMatchUI>();
-		if( uiInfo != null )
-			uiInfo.HelloMessage( text );
+			gameMatchUI.HelloMessage( text );
 	}
 }
