@@ -5,7 +5,7 @@ using AnimationOrTween;
 using Xunit;
 
 /// <summary>
-/// The match jobs from their start: the GameMatch scene as Scenes builds it, the stage introduction
+/// A match from its start: the GameMatch scene as Scenes builds it, the stage introduction
 /// skipped by a tap, and the test acting as the physics of each roll.
 /// </summary>
 public class MatchTests : EngineTest

@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The rules the match jobs rest on, called as GameScript calls them.
+/// The scoring and pin rules a match rests on, called as GameScript calls them.
 /// </summary>
 public class RulesTests : EngineTest
 {
