@@ -553,14 +553,14 @@ public class GameScript : MonoBehaviour
 			// "Players", which must exist.
 			GameObject playerObject = GameObject.Find ("Players/Player" + i);
 			if (playerObject == null) {
-				playerObject = Instantiate (playerPrefab) as GameObject;
+				playerObject = Instantiate (playerPrefab);
 				playerObject.name = "Player" + i;
 
 				GameObject playersObject = GameObject.Find ("Players");
 				playerObject.transform.parent = playersObject.transform;
 			}
 			playerInfo.SetPlayer (playerObject);
-			playerInfo.SetBall (Instantiate (ballPrefab) as GameObject);
+			playerInfo.SetBall (Instantiate (ballPrefab));
 			// A fresh InputThrowScript is added per match. FinishGame destroys it before the
 			// players move to the results scene.
 			playerInfo.SetInputThrow (playerObject.AddComponent<InputThrowScript> ());

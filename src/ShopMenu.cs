@@ -128,7 +128,7 @@ public class ShopMenu : MonoBehaviour
 				continue;
 			}
 
-			newObject = (GameObject)Instantiate(goodsItemPrefab);
+			newObject = Instantiate(goodsItemPrefab);
 			if((newObject != null) && (newObject.transform.childCount > 0))
 			{
 				newObject.name = goodsItemPrefab.name + " " + count.ToString();
